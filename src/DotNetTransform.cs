@@ -72,7 +72,7 @@ class DotNetTransform: IXslTransform
 		output = new MemoryStream();
 		
 		argList = new XsltArgumentList();
-		foreach( DictionaryEntry parEntry in parameters ) {
+		if( parameters != null ) foreach( DictionaryEntry parEntry in parameters ) {
 			argList.AddParam( parEntry.Key.ToString(), "", parEntry.Value.ToString() );
 		}
 

@@ -597,12 +597,12 @@ public class Engine
 	/// <exclude />
 	private static InputFormat detectInputFormat( string firstChunk )
 	{
+		if( firstChunk.IndexOf( "<xfd:document" ) != -1 ) return InputFormat.XFD;
 		if( firstChunk.IndexOf( XSLFOROOT ) != -1 && firstChunk.IndexOf( XSLFONS ) != -1 ) return InputFormat.XSLFO;
 		if( firstChunk.IndexOf( SVGROOT ) != -1 && firstChunk.IndexOf( SVGNS ) != -1 ) return InputFormat.SVG;
 		if( firstChunk.IndexOf( DALROOT ) != -1 && firstChunk.IndexOf( DALNS ) != -1 ) return InputFormat.DAL;
 		if( firstChunk.IndexOf( "<?mso-application progid=\"Word.Document\"?>" ) != -1
 			|| ( firstChunk.IndexOf( WORDMLROOT ) != -1 && firstChunk.IndexOf( WORDMLNS ) != -1 ) ) return InputFormat.WordML;
-		if( firstChunk.IndexOf( "<xfd:document" ) != -1 ) return InputFormat.XFD;
 		return InputFormat.XML;
 	}
 

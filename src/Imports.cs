@@ -4,7 +4,7 @@ using System.IO;
 using System.Runtime.InteropServices.ComTypes;
 using Galvavio.Ultrascale.UI;
 
-namespace Galvavio.Ultrascale
+namespace Galvavio.Ultrascale.UI
 {
 /// <exclude />
 internal class Imports
