@@ -24,10 +24,27 @@ public class TemplateTests
 	}
 
 	[Fact]
-	public void MalformedXmlNamesTheXmlInput()
+	public void MsxmlIsTheDefaultEngine()
+	{
+		Assert.Contains( "Order for Ada", ToFo( new LocalDocumentTemplate( "Data/order.xsl" ) ) );
+		Assert.Contains( "Invoice for Ada", ToFo( new LocalDocumentTemplate( "Data/order.xsl", Title( "Invoice" ) ) ) );
+	}
+
+	[Fact]
+	public void MsxmlNamesAStylesheetStreamThatDoesNotParse()
+	{
+		Stream xsl = new MemoryStream( System.Text.Encoding.UTF8.GetBytes( "<xsl:stylesheet>" ) );
+		Exception e = Assert.ThrowsAny<Exception>( () => ToFo( new LocalDocumentTemplate( xsl, null, Engine.XsltEngine.MSXML, "", null ) ) );
+		Assert.StartsWith( "XSL Stylesheet (1,", e.Message );
+	}
+
+	[Theory]
+	[InlineData( Engine.XsltEngine.DotNet20 )]
+	[InlineData( Engine.XsltEngine.MSXML )]
+	public void MalformedXmlNamesTheXmlInput( Engine.XsltEngine engine )
 	{
 		RenderingParameters p = Render.Parameters( Engine.InputFormat.XML, Engine.OutputFormat.XSLFO,
-			new LocalDocumentTemplate( "Data/order.xsl", null, Engine.XsltEngine.DotNet20 ) );
+			new LocalDocumentTemplate( "Data/order.xsl", null, engine ) );
 		Exception e = Assert.ThrowsAny<Exception>( () => Render.Xml( "<order><customer></order>", p ) );
 		Assert.StartsWith( "XML Input (", e.Message );
 	}
