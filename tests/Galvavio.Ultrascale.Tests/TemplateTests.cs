@@ -31,6 +31,22 @@ public class TemplateTests
 	}
 
 	[Fact]
+	public void SaxonEngineTransformsFileAndStreamTemplates()
+	{
+		Assert.Contains( "Invoice for Ada", ToFo( new LocalDocumentTemplate( "Data/order.xsl", Title( "Invoice" ), Engine.XsltEngine.Saxon ) ) );
+		Assert.Contains( "Order for Ada", ToFo( new LocalDocumentTemplate( File.OpenRead( "Data/order.xsl" ), null, Engine.XsltEngine.Saxon, "", null ) ) );
+	}
+
+	[Fact]
+	public void SaxonRejectionIsTheMessage()
+	{
+		Stream xsl = new MemoryStream( System.Text.Encoding.UTF8.GetBytes(
+			"<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'><xsl:template match='/'><xsl:value-of select='1 +'/></xsl:template></xsl:stylesheet>" ) );
+		Exception e = Assert.ThrowsAny<Exception>( () => ToFo( new LocalDocumentTemplate( xsl, null, Engine.XsltEngine.Saxon, "", null ) ) );
+		Assert.Contains( "XPST0003", e.Message );
+	}
+
+	[Fact]
 	public void MsxmlNamesAStylesheetStreamThatDoesNotParse()
 	{
 		Stream xsl = new MemoryStream( System.Text.Encoding.UTF8.GetBytes( "<xsl:stylesheet>" ) );
