@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Xml;
 
@@ -54,6 +55,12 @@ internal class Transform
 		XmlNode stylesheet = template.SelectSingleNode( "/xfd:document/xsl:stylesheet", ns );
 		if( stylesheet == null ) throw new Exception( "The XFD template holds no xsl:stylesheet." );
 
+		// The first string of each id counts.
+		Hashtable values = new Hashtable();
+		foreach( XmlElement s in table.SelectNodes( "xfd:string", ns ) ) {
+			if( !values.ContainsKey( s.GetAttribute( "id" ) ) ) values[s.GetAttribute( "id" )] = s.InnerText;
+		}
+
 		XmlDocument result = new XmlDocument();
 		result.AppendChild( result.ImportNode( stylesheet, true ) );
 		// The list is live: each replaced xfd:text leaves it.
@@ -61,17 +68,11 @@ internal class Transform
 		while( texts.Count > 0 ) {
 			XmlElement text = (XmlElement)texts[0];
 			string id = text.GetAttribute( "id" );
-			XmlNode value = null;
-			foreach( XmlElement s in table.SelectNodes( "xfd:string", ns ) ) {
-				if( s.GetAttribute( "id" ) == id ) {
-					value = s;
-					break;
-				}
-			}
+			string value = (string)values[id];
 			if( value == null ) throw new Exception( string.Format( "The XFD template has no string '{0}' for the language '{1}'.", id, languageId ) );
 
 			XmlElement xslText = result.CreateElement( "xsl", "text", XSLNS );
-			xslText.InnerText = value.InnerText;
+			xslText.InnerText = value;
 			text.ParentNode.ReplaceChild( xslText, text );
 		}
 		result.Save( xsl );

@@ -88,11 +88,9 @@ void *XFLoadFile( Control *c, const wchar16 *fileName, int uioptions, wchar16 **
 	if( size < 0 ) {
 		snprintf( message, sizeof( message ), "Cannot read the file '%s'.", path );
 		*errMsg = newBstr( message );
-		free( bytes );
-		free( path );
-		return NULL;
+		c = NULL;
 	}
-	{
+	else {
 		size_t length, skip = size >= 3 && memcmp( bytes, "\xEF\xBB\xBF", 3 ) == 0 ? 3 : 0;
 		wchar16 *text = from8( bytes + skip, size - skip, &length );
 		setDocument( c, text, length, fileName, uioptions );
@@ -150,28 +148,27 @@ int CtrlToolbarHideButton( Control *c, int index, int hide, wchar16 **errMsg ) {
 	return setFlag( button( c, index, errMsg ), HIDDEN, hide );
 }
 
-int CtrlToolbarEnableFontType( Control *c, int enable, wchar16 **errMsg ) {
+/* The font name and size combos: each call keeps the state it is given. */
+static int setCombo( int *state, int on, wchar16 **errMsg ) {
 	*errMsg = NULL;
-	c->fontTypeEnabled = enable;
+	*state = on;
 	return 1;
+}
+
+int CtrlToolbarEnableFontType( Control *c, int enable, wchar16 **errMsg ) {
+	return setCombo( &c->fontTypeEnabled, enable, errMsg );
 }
 
 int CtrlToolbarHideFontType( Control *c, int hide, wchar16 **errMsg ) {
-	*errMsg = NULL;
-	c->fontTypeHidden = hide;
-	return 1;
+	return setCombo( &c->fontTypeHidden, hide, errMsg );
 }
 
 int CtrlToolbarEnableFontSize( Control *c, int enable, wchar16 **errMsg ) {
-	*errMsg = NULL;
-	c->fontSizeEnabled = enable;
-	return 1;
+	return setCombo( &c->fontSizeEnabled, enable, errMsg );
 }
 
 int CtrlToolbarHideFontSize( Control *c, int hide, wchar16 **errMsg ) {
-	*errMsg = NULL;
-	c->fontSizeHidden = hide;
-	return 1;
+	return setCombo( &c->fontSizeHidden, hide, errMsg );
 }
 
 void XFSetAutotextEntries( const wchar16 *entries ) {
