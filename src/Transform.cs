@@ -32,6 +32,7 @@ internal class Transform
 	/// </summary>
 	internal static void ConvertXFDtoXSL( Stream xfd, string languageId, Stream languageStream, Stream xsl ) {
 		XmlDocument template = new XmlDocument();
+		template.PreserveWhitespace = true;
 		template.Load( xfd );
 		XmlNamespaceManager ns = new XmlNamespaceManager( template.NameTable );
 		ns.AddNamespace( "xfd", XFDNS );

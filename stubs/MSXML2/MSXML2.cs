@@ -39,6 +39,7 @@ namespace MSXML2
 		public bool load( object xmlSource ) {
 			document = new XmlDocument();
 			document.XmlResolver = new XmlUrlResolver();
+			document.PreserveWhitespace = true;
 			error = new ParseError();
 			try {
 				if( xmlSource is IStream ) document.Load( readAll( (IStream)xmlSource ) );

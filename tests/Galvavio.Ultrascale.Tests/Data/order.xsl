@@ -8,7 +8,7 @@
       </fo:layout-master-set>
       <fo:page-sequence master-reference="page">
         <fo:flow flow-name="xsl-region-body">
-          <fo:block><xsl:value-of select="$title"/> for <xsl:value-of select="order/customer"/></fo:block>
+          <fo:block><xsl:value-of select="$title"/> for<xsl:text> </xsl:text><xsl:value-of select="order/customer"/></fo:block>
         </fo:flow>
       </fo:page-sequence>
     </fo:root>
