@@ -569,7 +569,7 @@ public class Engine
 			Log.Error( "Error: " + e.Message );
             Log.Error("----------------------------------------------------------");
 			Log.Error( e.StackTrace );
-			throw e;
+			throw;
 		}
 	}
 	

@@ -407,6 +407,7 @@ namespace Galvavio.Ultrascale.UI
 		{
 			if (disposing)
 			{
+				System.Windows.Forms.Application.Idle -= new System.EventHandler(this.XFEditorCtrl_OnIdle);
 				if (components != null)
 				{
 					components.Dispose();

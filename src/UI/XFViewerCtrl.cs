@@ -164,6 +164,7 @@ namespace Galvavio.Ultrascale.UI
 		{
 			if( disposing )
 			{
+				System.Windows.Forms.Application.Idle -= new System.EventHandler(this.XFViewerCtrl_OnIdle);
 				if(components != null)
 				{
 					components.Dispose();

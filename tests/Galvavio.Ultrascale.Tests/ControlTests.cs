@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Galvavio.Ultrascale;
 using Galvavio.Ultrascale.UI;
@@ -71,5 +72,25 @@ public class ControlTests
 			Assert.Equal( "a\nb", back["sig"] );
 			Assert.Equal( "x=y", back["eq"] );
 		}
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	static WeakReference[] ShowAndClose() {
+		XFViewerCtrl viewer = new XFViewerCtrl();
+		XFEditorCtrl editor = new XFEditorCtrl();
+		Show( viewer ).Dispose();
+		Show( editor ).Dispose();
+		return new WeakReference[] { new WeakReference( viewer ), new WeakReference( editor ) };
+	}
+
+	[Fact]
+	public void ClosedControlsLeaveApplicationIdle()
+	{
+		WeakReference[] controls = ShowAndClose();
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+		GC.Collect();
+		Assert.False( controls[0].IsAlive );
+		Assert.False( controls[1].IsAlive );
 	}
 }
