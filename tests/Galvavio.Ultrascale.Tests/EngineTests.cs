@@ -10,10 +10,7 @@ public class EngineTests
 	{
 		byte[] fo = File.ReadAllBytes( "Data/doc.fo" );
 		MemoryStream output = new MemoryStream();
-		RenderingParameters p = new RenderingParameters();
-		p.InputFormat = Engine.InputFormat.XSLFO;
-		p.OutputFormat = Engine.OutputFormat.XSLFO;
-		new Engine().Render( new MemoryStream( fo ), output, p );
+		new Engine().Render( new MemoryStream( fo ), output, Render.Parameters( Engine.InputFormat.XSLFO, Engine.OutputFormat.XSLFO, null ) );
 		Assert.Equal( fo, output.ToArray() );
 	}
 }
