@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Runtime.InteropServices.ComTypes;
-using Galvavio.Ultrascale.UI;
 
 namespace Galvavio.Ultrascale.UI
 {
@@ -66,14 +65,14 @@ internal class Imports
 	[DllImport( "Galvavio.Ultrascale.WinCtrlM.dll", CharSet = CharSet.Unicode )]
 	internal static extern IntPtr XFLoadFile( IntPtr ctrl,
 		string fileName,
-		[MarshalAs( UnmanagedType.I4 )] Galvavio.Ultrascale.UI.UserInterfaceOptions uioptions,
+		[MarshalAs( UnmanagedType.I4 )] UserInterfaceOptions uioptions,
 		[MarshalAs( UnmanagedType.BStr )] out string errMsg );
 
 	[DllImport( "Galvavio.Ultrascale.WinCtrlM.dll", CharSet = CharSet.Unicode )]
 	internal static extern IntPtr XFLoadBuffer( IntPtr ctrl,
 		string xml,
 		string baseUrl,
-		[MarshalAs( UnmanagedType.I4 )] Galvavio.Ultrascale.UI.UserInterfaceOptions uioptions,
+		[MarshalAs( UnmanagedType.I4 )] UserInterfaceOptions uioptions,
 		[MarshalAs( UnmanagedType.BStr )] out string errMsg );
 
 	[DllImport( "Galvavio.Ultrascale.WinCtrlM.dll", CharSet = CharSet.Unicode )]
