@@ -100,7 +100,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarDeleteButton(ctrl, buttonIdx, out errCode);
+				Imports.CtrlToolbarDeleteButton(ctrl, buttonIdx, out errCode);
 		}
 
 
@@ -113,7 +113,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarEnableButton(ctrl, buttonIdx, enable, out errCode);
+				Imports.CtrlToolbarEnableButton(ctrl, buttonIdx, enable, out errCode);
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarHideButton(ctrl, buttonIdx, hide, out errCode);
+				Imports.CtrlToolbarHideButton(ctrl, buttonIdx, hide, out errCode);
 		}
 
 		/// <summary>
@@ -137,7 +137,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarEnableFontType(ctrl, enable, out errCode);
+				Imports.CtrlToolbarEnableFontType(ctrl, enable, out errCode);
 		}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarHideFontType(ctrl, hide, out errCode);
+				Imports.CtrlToolbarHideFontType(ctrl, hide, out errCode);
 		}
 
 		/// <summary>
@@ -161,7 +161,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarEnableFontSize(ctrl, enable, out errCode);
+				Imports.CtrlToolbarEnableFontSize(ctrl, enable, out errCode);
 		}
 
 		/// <summary>
@@ -173,7 +173,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarHideFontSize(ctrl, hide, out errCode);
+				Imports.CtrlToolbarHideFontSize(ctrl, hide, out errCode);
 		}
 
 		#endregion
@@ -257,11 +257,11 @@ namespace Galvavio.Ultrascale.UI
 
 			if (ctrl != IntPtr.Zero)
 			{
-				System.TimeSpan ts = DateTime.Now.Subtract(lastIdle);
+				TimeSpan ts = DateTime.Now.Subtract(lastIdle);
 				if (ts.TotalMilliseconds >= 250)
 				{
-					Galvavio.Ultrascale.UI.Imports.XFOnIdle(ctrl);
-					lastIdle = System.DateTime.Now;
+					Imports.XFOnIdle(ctrl);
+					lastIdle = DateTime.Now;
 				}
 			}
 		}
@@ -286,7 +286,6 @@ namespace Galvavio.Ultrascale.UI
 				// A null table throws NullReferenceException here. Keys and values must be strings
 				// or the casts below throw. Keys should not contain '=', because the getter splits
 				// each entry at the first '='.
-				value.ToString();
 				foreach (String str in value.Keys)
 				{
 					string key = str;
@@ -358,7 +357,7 @@ namespace Galvavio.Ultrascale.UI
 				if (DesignMode)
 					return "";
 				string xml;
-				Galvavio.Ultrascale.UI.Imports.XFSaveToBuffer(ctrl, out xml);
+				Imports.XFSaveToBuffer(ctrl, out xml);
 				return xml;
 			}
 			set

@@ -32,13 +32,13 @@ namespace Galvavio.Ultrascale.UI
 			string errCode;
 			// A different handle may come back. It is stored and sized because later toolbar,
 			// resize and idle calls use the stored handle.
-			IntPtr newCtrl = Galvavio.Ultrascale.UI.Imports.XFLoadFile(ctrl, fileName, uioptions, out errCode);
+			IntPtr newCtrl = Imports.XFLoadFile(ctrl, fileName, uioptions, out errCode);
 			if (newCtrl == IntPtr.Zero)
 				throw new Exception("Cannot load file:" + errCode);
 			if (newCtrl != ctrl)
 			{
 				ctrl = newCtrl;
-				Galvavio.Ultrascale.UI.Imports.XFResizeCtrl(ctrl, Width, Height);
+				Imports.XFResizeCtrl(ctrl, Width, Height);
 			}			
 		}
 
@@ -47,13 +47,13 @@ namespace Galvavio.Ultrascale.UI
 			if (ctrl == IntPtr.Zero)
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
-			IntPtr newCtrl = Galvavio.Ultrascale.UI.Imports.XFLoadBuffer(ctrl, xml, baseUrl, uioptions, out errCode);
+			IntPtr newCtrl = Imports.XFLoadBuffer(ctrl, xml, baseUrl, uioptions, out errCode);
 			if (newCtrl == IntPtr.Zero)
 				throw new Exception("Cannot load file:" + errCode);
 			if (newCtrl != ctrl)
 			{
 				ctrl = newCtrl;
-				Galvavio.Ultrascale.UI.Imports.XFResizeCtrl(ctrl, Width, Height);
+				Imports.XFResizeCtrl(ctrl, Width, Height);
 			}			
 		}
         
@@ -68,7 +68,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarDeleteButton(ctrl, buttonIdx, out errCode);
+				Imports.CtrlToolbarDeleteButton(ctrl, buttonIdx, out errCode);
 		}
 
 
@@ -81,7 +81,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarEnableButton(ctrl, buttonIdx, enable, out errCode);
+				Imports.CtrlToolbarEnableButton(ctrl, buttonIdx, enable, out errCode);
 		}
 
 		/// <summary>
@@ -93,7 +93,7 @@ namespace Galvavio.Ultrascale.UI
 				throw new Exception("Viewer control is not initialized.");
 			string errCode;
 			return
-				Galvavio.Ultrascale.UI.Imports.CtrlToolbarHideButton(ctrl, buttonIdx, hide, out errCode);
+				Imports.CtrlToolbarHideButton(ctrl, buttonIdx, hide, out errCode);
 		}
 
 		#endregion
@@ -136,7 +136,7 @@ namespace Galvavio.Ultrascale.UI
 			if (ctrl == IntPtr.Zero)
 				return;
 
-			Galvavio.Ultrascale.UI.Imports.XFResizeCtrl(ctrl, Width, Height);
+			Imports.XFResizeCtrl(ctrl, Width, Height);
 		}
 
 		private DateTime lastIdle = DateTime.Now;
@@ -151,11 +151,11 @@ namespace Galvavio.Ultrascale.UI
 
 			if (ctrl != IntPtr.Zero)
 			{
-				System.TimeSpan ts = DateTime.Now.Subtract(lastIdle);
+				TimeSpan ts = DateTime.Now.Subtract(lastIdle);
 				if (ts.TotalMilliseconds >= 250)
 				{
-					Galvavio.Ultrascale.UI.Imports.XFOnIdle(ctrl);
-					lastIdle = System.DateTime.Now;
+					Imports.XFOnIdle(ctrl);
+					lastIdle = DateTime.Now;
 				}
 			}
 		}
