@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using Galvavio.Ultrascale;
 using System.Reflection;
 
 namespace Galvavio.Ultrascale
@@ -231,7 +230,7 @@ namespace Galvavio.Ultrascale
 					transform = new DotNetTransform();
 					break;
 
-				case Galvavio.Ultrascale.Engine.XsltEngine.MSXML:
+				case Engine.XsltEngine.MSXML:
 
 					// The adapter assembly is cached in a static field and loaded once per
 					// process. The lock makes concurrent first calls wait for a single load
@@ -267,7 +266,7 @@ namespace Galvavio.Ultrascale
 
 					break;
 
-				case Galvavio.Ultrascale.Engine.XsltEngine.Saxon:
+				case Engine.XsltEngine.Saxon:
 
 					lock (this.GetType())
 					{

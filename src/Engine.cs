@@ -586,10 +586,10 @@ public class Engine
 	{
 		long pos = inputStream.Position;
 		StreamReader reader = new StreamReader( inputStream );
-		char[] n = new char[1024];
-		reader.Read( n, 0, n.Length );
-		string firstChunck = new string( n );
-		InputFormat inputFormat = detectInputFormat( firstChunck );
+		char[] chars = new char[1024];
+		reader.Read( chars, 0, chars.Length );
+		string firstChunk = new string( chars );
+		InputFormat inputFormat = detectInputFormat( firstChunk );
 		inputStream.Seek( pos, SeekOrigin.Begin );
 		return inputFormat;
 	}
