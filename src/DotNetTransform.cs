@@ -4,7 +4,6 @@ using System.Collections;
 using System.Xml;
 using System.Xml.Xsl;
 using System.Security;
-using System.Security.Policy;
 
 namespace Galvavio.Ultrascale
 {
